@@ -1,0 +1,7 @@
+namespace sTcsIDLL
+{
+    public static class cDllConsts
+    {
+        public static float flUNDEF = -1E+35f;
+    }
+}
