@@ -1,7 +1,7 @@
 namespace sTcsIDLL
 {
     using clDeclare;
-    using clDBDLL;
+    using CLDBDLL;
     using clEvapDX;
     using clPhysProp;
     using clUtilities;

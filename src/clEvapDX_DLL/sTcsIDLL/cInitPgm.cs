@@ -1,7 +1,7 @@
 using CLMeasUnitSystem;
 using clDeclare;
 using clEvapDX;
-using clDBDLL;
+using CLDBDLL;
 using clPhysProp;
 using clUtilities;
 using System;
