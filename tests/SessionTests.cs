@@ -1,0 +1,56 @@
+using System;
+using System.Collections.Generic;
+using clDeclare;
+using CLMeasUnitSystem;
+using Xunit;
+
+namespace sTcsIDLL.Tests
+{
+    public class SessionTests
+    {
+        [Fact]
+        public void OpenSession_WithoutPermit_IsRefused()
+        {
+            stDLLMain dll = new stDLLMain();
+            string sError = "";
+            long lngError = 0;
+
+            dll.OpenSession("CUSTOMER", ref sError, ref lngError);
+
+            Assert.Equal(1000000L, lngError);
+            Assert.StartsWith("E9997_", sError);
+        }
+
+        [Fact]
+        public void Session_LoadsFluidsCheckValuesAndUnitsFromData()
+        {
+            stDLLMain dll = SessionHelper.Open();
+            cMyGlobals MyGlobal = SessionHelper.GetField<cMyGlobals>(dll, "MyGlobal");
+
+            Assert.Equal(new[] { "WATER", "ETHYLENE_GLYCOL", "PROPYLENE_GLYCOL", "USER_FLUID" },
+                Array.ConvertAll(MyGlobal.E_BRINE, f => f.sName));
+            Assert.Equal(1, MyGlobal.E_BRINE[1].iConc);
+            Assert.Equal(50f, MyGlobal.E_BRINE[1].flMax);
+            Assert.Contains(MyGlobal.E_REF, f => f.flCode == 48f);
+            Assert.Equal(26, MyGlobal.flEvapCheck.Length);
+            Assert.Equal(0.00001f, MyGlobal.flEvapCheck[0]);
+            Assert.Equal(-30f, MyGlobal.flEvapCheck[10]);
+            Assert.Equal(3, SessionHelper.GetField<List<List<CUnitConversion>>>(dll, "psUNITS").Count);
+        }
+
+        [Fact]
+        public void SetApplication_AcceptsOnlyTheEvaporator()
+        {
+            stDLLMain dll = SessionHelper.Open();
+            string sError = "";
+            long lngError = 0;
+
+            dll.SetApplication(1, ref sError, ref lngError);
+            Assert.Equal(0L, lngError);
+
+            dll.SetApplication(2, ref sError, ref lngError);
+            Assert.Equal(500000L, lngError);
+            Assert.StartsWith("E0001_2_", sError);
+        }
+    }
+}
