@@ -4,6 +4,10 @@ using clDeclare;
 using CLMeasUnitSystem;
 using sTcsIDLL;
 
+// The database that OpenDB loads is one for the whole process (the OLE DB connection it stands for
+// is not passed to the queries): the tests that open and close it run one after the other.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace sTcsIDLL.Tests
 {
     /// <summary>
