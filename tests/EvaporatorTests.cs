@@ -61,6 +61,8 @@ namespace sTcsIDLL.Tests
             Assert.Equal(GR[0].flROUT[74].ToString("0.00", System.Globalization.CultureInfo.InvariantCulture), sOUT[0].strTeDewCalc);
             Assert.Equal("100000", sOUT[0].strTotalCapacity);
             Assert.Equal("1", sOUT[0].strResult);
+            Assert.Equal("1800", sOUT[0].strTubeLength);
+            Assert.Equal("273", sOUT[0].strShellIDE);
         }
 
         [Fact]
