@@ -155,7 +155,7 @@ namespace clEvapDX
             float flTDewReq = flIN[18], flSuperheat = flIN[19], flTLiquid = flIN[20] - flIN[21];
             float flTubes = flIN[99], flDOut = flIN[56], flDIn = flIN[68], flLength = flIN[54], flDShell = flIN[46];
             float flBaffles = flIN[87], flRefPasses = flIN[44];
-            float flArea, flU, flLMTD, flExp, flTMean, flTDew, flQuality, flQNom, flMassFlow, flMassFlux, flRhoVap, flVelocity;
+            float flArea, flU, flLMTD, flExp, flTMean, flTDew, flQuality, flQNom, flMassFlow, flMassFlux, flVelocity;
             float flVolFlow, flVShell, flRe, flFriction, flVNozzle, flDpShell, flDpTubes, flDpDist, flCircuitFlow;
 
             //  area, coefficiente globale e temperatura di rugiada raggiunta
@@ -185,9 +185,8 @@ namespace clEvapDX
             //  lato tubi (refrigerante)
             flMassFlow = flQ / (flpp.flLatentHeat * (1f - flQuality) + Refrigerant.flCpVap * flSuperheat);
             flMassFlux = flMassFlow / (flTubes / flRefPasses * (float)Math.PI * flDIn * flDIn / 4f);
-            flRhoVap = flpp.flRhoVap;
-            flVelocity = flMassFlux / flRhoVap;
-            flDpTubes = 0.1f * flRefPasses * flLength / flDIn * flMassFlux * flMassFlux / (2f * flRhoVap) * flIN[112];
+            flVelocity = flMassFlux / flpp.flRhoVap;
+            flDpTubes = 0.1f * flRefPasses * flLength / flDIn * flMassFlux * flVelocity / 2f * flIN[112];
             flCircuitFlow = flMassFlow / flIN[125];
             flDpDist = flIN[113] + flIN[114] * flCircuitFlow + flIN[115] * flCircuitFlow * flCircuitFlow;
 
