@@ -167,10 +167,10 @@ namespace clEvapDX
             flQuality = InletQuality(flTDewReq, flTLiquid);
             flTDew = flTMean + 0.5f * Refrigerant.flGlide * (1f - flQuality);
 
-            if (flTDew >= flTOut)
+            if (flTDew >= flTIn)
             {
                 lErr = 500000L;
-                sMessage = cExceptions.FormatMessage(sMessage, "E0801", flTDew, flTOut, 1);
+                sMessage = cExceptions.FormatMessage(sMessage, "E0801", flTDew, flTIn, 1);
                 flOUT[73] = Declare.flUNDEF;
                 flOUT[74] = Declare.flUNDEF;
                 flOUT[226] = Declare.flUNDEF;
