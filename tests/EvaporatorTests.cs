@@ -87,6 +87,25 @@ namespace sTcsIDLL.Tests
             Assert.Equal(flDew.Min(f => Math.Abs(f - 2f)), Math.Abs(flDew[iBest] - 2f));
         }
 
+        [Fact]
+        public void CalculateSTHEX_All_WithoutDewTolerance_ShowsTheBestModelAndTheOneAbove()
+        {
+            stDLLMain dll = SessionHelper.OpenEvaporator("R&D");
+            string sError = "";
+            long lngError = 0;
+            int iBest = -1;
+            cDLL_Inputs DataIn = SessionHelper.WaterInputs("ALL");
+
+            DataIn.flCalcIn[59] = 0f;
+            DataIn.flCalcIn[52] = 24000f;
+            DataIn.flCalcIn[60] = 6000f;
+            cDLL_Outputs[] GR = SessionHelper.Rate(dll, DataIn, ref sError, ref lngError, ref iBest);
+
+            Assert.Equal(0L, lngError);
+            Assert.Equal(1, iBest);
+            Assert.Equal(GR.Min(r => Math.Abs(r.flROUT[74] - 2f)), Math.Abs(GR[iBest].flROUT[74] - 2f));
+        }
+
         [Theory]
         [InlineData("name", "E0015_")]
         [InlineData("code", "E0760_")]

@@ -8,11 +8,13 @@ namespace sTcsIDLL.Tests
         private static float[] Input()
         {
             float[] fl = new float[70];
+            fl[0] = 2f;
             fl[6] = 1.5f;
             fl[11] = 341214f;
             fl[12] = 54f;
             fl[14] = -1E+35f;
             fl[55] = 3600f;
+            fl[66] = 4f;
             return fl;
         }
 
@@ -30,6 +32,8 @@ namespace sTcsIDLL.Tests
             Assert.Equal(12.22, fl[12], 2);
             Assert.Equal(100000, fl[11], 0);
             Assert.Equal(-1E+35f, fl[14]);
+            Assert.Equal(2f, fl[0]);
+            Assert.Equal(4f, fl[66]);
         }
 
         [Fact]

@@ -620,7 +620,7 @@ namespace sTcsIDLL {
 				if (iInUnit != 1) {
                 
                     Array.Resize<float>(ref fl, iMax);
-                    Utilities.InitArrayFl(fl);
+                    Array.Copy(Input, fl, iMax);
         
 	                //  0 prt.evap,codice
 					//  1-2 bubbT., dew T.

@@ -326,6 +326,8 @@ namespace sTcsIDLL
                     {
                         iBestRTS = 1;
                     }
+                    MAX_RESULTS = Math.Min(MAX_RESULTS, iCopyFrom + 1);
+                    Array.Resize(ref temp, MAX_RESULTS);
                     for (i = 0; i < MAX_RESULTS; i++)
                     {
                         int iC = iCopyFrom - i;
