@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace sTcsIDLL.Tests
@@ -54,6 +55,36 @@ namespace sTcsIDLL.Tests
 
             Assert.Equal(0L, lngError);
             Assert.Equal(sDelTime, GR[0].sDelTime);
+        }
+
+        [Fact]
+        public void Selection_RatesOnlyTheBaffleCountsOfTheShell()
+        {
+            stDLLMain dll = SessionHelper.OpenEvaporator("<NBAFFLE>5/11</NBAFFLE>", "<NBAFFLE>9/9</NBAFFLE>");
+            string sError = "";
+            long lngError = 0;
+            int iBest = 0;
+
+            cDLL_Outputs[] GR = SessionHelper.Rate(dll, SessionHelper.WaterInputs("ALL"), ref sError, ref lngError, ref iBest);
+
+            Assert.Equal(0L, lngError);
+            Assert.Contains(GR, r => r.sModel.StartsWith("SQD27"));
+            Assert.All(GR.Where(r => r.sModel.StartsWith("SQD27")), r => Assert.Contains("-09-", r.sModel));
+        }
+
+        [Fact]
+        public void Rating_UnreadableCorrectiveFactors_IsAnError()
+        {
+            stDLLMain dll = SessionHelper.OpenEvaporator("<REFCODE>23/36</REFCODE>", "<REFCODE>R23/36</REFCODE>");
+            string sError = "";
+            long lngError = 0;
+            int iBest = 0;
+
+            cDLL_Outputs[] GR = SessionHelper.Rate(dll, SessionHelper.WaterInputs("SQD2718204-09-D001"), ref sError, ref lngError, ref iBest);
+
+            Assert.NotEqual(0L, lngError);
+            Assert.EndsWith("[AssignCorrectiveFactors_E]", sError);
+            Assert.Null(GR[0]);
         }
 
         [Fact]

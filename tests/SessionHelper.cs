@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using clDeclare;
 using CLMeasUnitSystem;
@@ -53,6 +55,23 @@ namespace sTcsIDLL.Tests
 
             dll.SetApplication(1, ref sError, ref lngError);
             dll.OpenDB(0, "", ref sError, ref lngError);
+            return dll;
+        }
+
+        /// <summary>
+        /// An opened evaporator session on a copy of the database in which sFind is replaced by sReplace
+        /// </summary>
+        public static stDLLMain OpenEvaporator(string sFind, string sReplace)
+        {
+            stDLLMain dll = Open();
+            string sFile = Path.GetTempFileName();
+            string sError = "";
+            long lngError = 0;
+
+            File.WriteAllText(sFile, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "EvapDB.xml")).Replace(sFind, sReplace));
+            dll.SetApplication(1, ref sError, ref lngError);
+            dll.OpenDB(-1, sFile, ref sError, ref lngError);
+            File.Delete(sFile);
             return dll;
         }
 

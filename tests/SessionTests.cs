@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using clDeclare;
 using CLMeasUnitSystem;
 using Xunit;
@@ -36,6 +38,41 @@ namespace sTcsIDLL.Tests
             Assert.Equal(0.00001f, MyGlobal.flEvapCheck[0]);
             Assert.Equal(-30f, MyGlobal.flEvapCheck[10]);
             Assert.Equal(3, SessionHelper.GetField<List<List<CUnitConversion>>>(dll, "psUNITS").Count);
+        }
+
+        [Fact]
+        public void Session_TakesTheDecimalSeparatorOfTheCulture()
+        {
+            CultureInfo ciBefore = CultureInfo.CurrentCulture;
+
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("it-IT");
+                cMyGlobals MyGlobal = SessionHelper.GetField<cMyGlobals>(SessionHelper.Open(), "MyGlobal");
+
+                Assert.Equal(",", MyGlobal.sDecSep);
+                Assert.Equal(".", MyGlobal.sDecSepForbid);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = ciBefore;
+            }
+        }
+
+        [Fact]
+        public void ReadCrptFile_FillsTheCallersArray()
+        {
+            string sFile = Path.GetTempFileName();
+            string[] sLines = new string[0];
+            string sError = "";
+            long lngError = 0;
+
+            File.WriteAllText(sFile, "WATER,1\nR134A,23\n");
+            CRWCrpt.ReadCrptFile(sFile, "1", "0", ref sLines, ref sError, ref lngError);
+            File.Delete(sFile);
+
+            Assert.Equal(0L, lngError);
+            Assert.Equal(new[] { "WATER,1", "R134A,23" }, sLines);
         }
 
         [Fact]

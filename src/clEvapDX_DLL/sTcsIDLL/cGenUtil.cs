@@ -47,13 +47,12 @@ namespace sTcsIDLL
                 flBNum[0] = flB1;
 
                 i = flBNum.Length;
-                do
+                while (flBNum[i - 1] < flB2)
                 {
                     Array.Resize(ref flBNum, i + 1);
                     flBNum[i] = flBNum[i - 1] + (float)2.0;
                     i++;
                 }
-                while (flBNum[i - 1] < flB2);
             }
             catch
             {
@@ -66,7 +65,7 @@ namespace sTcsIDLL
             sDecSep = " ";
             sDecSepForbid = " ";
 
-            sDecSep = String.Format(".", 0);
+            sDecSep = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
 
             if (sDecSep == ".")
             {

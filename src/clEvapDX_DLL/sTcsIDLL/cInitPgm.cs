@@ -114,7 +114,7 @@ namespace sTcsIDLL
             MyGlobal.sDecSep = " ";
             MyGlobal.sDecSepForbid = " ";
 
-            MyGlobal.sDecSep = String.Format(".", 0);
+            MyGlobal.sDecSep = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
 
             MyGlobal.iDecSepAscii = Utilities.Asc(MyGlobal.sDecSep);
 

@@ -949,7 +949,7 @@ namespace sTcsIDLL
                             }
                             if (!myCNextCalc.ShellDpMin)
                             {
-                                MinModSq35 = Convert.ToSingle(Math.Floor((DpMAXshell_Prev + 1f) * flDataIn[46] / Ds - 1f));
+                                MinModSq35 = Convert.ToSingle(Math.Floor((DpMin + 1f) * flDataIn[46] / Ds - 1f));
                                 if ((MinModSq35 % 2f) == 0f) MinModSq35 -= 1;
                                 myCNextCalc.ShellDpMin = true;
                                 DpMin = 0;
@@ -1495,7 +1495,7 @@ namespace sTcsIDLL
                 CDBEvap.GetCorrectiveFactors_E(boEvap, ref myDT, sSeries, sModel, sMainPath, cn, ref lngError, ref sError, sDataSource = "");
                 if (lngError > 0)
                 {
-                    return boResultOK;
+                    return false;
                 }
 
                 if (myDT.Rows.Count == 0)
@@ -1593,7 +1593,7 @@ namespace sTcsIDLL
 
             catch (Exception ex)
             {
-                cExceptions.ManageError(mySource, ex, ref lngErr, ref sError);
+                cExceptions.ManageError(mySource, ex, ref lngError, ref sError);
                 boResultOK = false;
                 return boResultOK;
             }

@@ -8,7 +8,7 @@ namespace sTcsIDLL
 {
 	class CRWCrpt
 	{
-		public static void ReadCrptFile(string sFile, string sPW, string sRF, string[] sArray, ref string sError, ref long lngError)
+		public static void ReadCrptFile(string sFile, string sPW, string sRF, ref string[] sArray, ref string sError, ref long lngError)
 		{
 			int i;
 			int j;
@@ -23,7 +23,7 @@ namespace sTcsIDLL
 					do {
 						jMax += 1;
 						Array.Resize(ref sTemp, jMax + 1);
-						sTemp[jMax] = Cr.ReadLine();
+						sTemp[jMax] = Cr.ReadLine() ?? "";
 					} while (!Cr.EndOfStream);
 					Cr.Close();
 				}
@@ -40,7 +40,7 @@ namespace sTcsIDLL
 			} catch (Exception e) {
 				lngError = e.HResult;
 				sError = CMsgFixed.MsgFixed(e.Message);
-				if (lngError == 53)
+				if (e is FileNotFoundException)
 					return;
 				cGenUtil.WriteToErrLog(SECTION, lngError + ": " + sError);
 			}
