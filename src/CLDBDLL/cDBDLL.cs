@@ -24,7 +24,7 @@ namespace CLDBDLL
             {
                 dsDB = null;
                 if (string.IsNullOrEmpty(sFile))
-                    sFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data\\EvapDB.xml");
+                    sFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "EvapDB.xml");
                 if (!File.Exists(sFile))
                 {
                     lngError = 500000L;

@@ -69,7 +69,7 @@ namespace CLMeasUnitSystem
 
             try
             {
-                sLines = File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data\\UnitSystems.dat"));
+                sLines = File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "UnitSystems.dat"));
                 for (int i = 0; i < sLines.Length; i++)
                 {
                     if (string.Equals(sLines[i].Split(',')[1], sName, StringComparison.OrdinalIgnoreCase))
