@@ -45,7 +45,7 @@ namespace sTcsIDLL
                     Tw = flIN[2];
                     EDXR.SetFluid(lngcod, Tw, iUnit, ref lngError, ref sError);
                     if (lngError != 0)
-                        return functionReturnValue = false;
+                        return false;
                 }
                 else
                 {
@@ -101,7 +101,7 @@ namespace sTcsIDLL
                 Hi = Convert.ToSingle(EDXR.BalanceSingPh(flTyp, Ho, PSat, lngcod, TSat, He, HiVap, HiGas, iUnit, boEvap, ref lngError, ref sError));
 
                 if (lngError != 0)
-                    return functionReturnValue = false;
+                    return false;
 
                 switch (flTyp)
                 {
@@ -125,7 +125,7 @@ namespace sTcsIDLL
             catch (Exception ex) 
             {
                 cExceptions.ManageError(mySource, ex, ref lngError, ref sError);
-                return functionReturnValue = false;
+                return false;
             }
         }
 
@@ -150,7 +150,7 @@ namespace sTcsIDLL
                     {
                         functionReturnValue = false;
                         lngError = 500000L;
-                        sError = cExceptions.FormatMessage("", "E0040", (null), (null), -999);
+                        sError = cExceptions.FormatMessage("", "E0040", null, null, -999);
                         return functionReturnValue;
                     }
                     functionReturnValue = true;
@@ -176,7 +176,7 @@ namespace sTcsIDLL
             Hi = Convert.ToSingle(EDXR.BalanceTwoPh(Ho, TDew, TSat, HiVap, HiGas, ref lngError, ref sError));
 
             if (lngError != 0)
-                return functionReturnValue = false;
+                return false;
 
             flIN[11] = Hi;
 
@@ -564,9 +564,9 @@ namespace sTcsIDLL
                 {
                     lngError = 500000L;
                     if (NRC < flNR.Min())                    
-                        sError = cExceptions.FormatMessage("", "E0501", (null), (null), -999);
+                        sError = cExceptions.FormatMessage("", "E0501", null, null, -999);
                     else if (NRC > flNR.Max())                    
-                        sError = cExceptions.FormatMessage("", "E0502", (null), (null), -999);
+                        sError = cExceptions.FormatMessage("", "E0502", null, null, -999);
                     Array.Resize(ref flNR, 0);
                     Array.Resize(ref flTT, 0);
                 }
@@ -731,17 +731,17 @@ namespace sTcsIDLL
                     {
                         boSQD = true;
                         flDataIn[9] = 1;
-                        flDataIn[10] = (float)0.16524;
-                        flDataIn[23] = (float)(1e-006);
+                        flDataIn[10] = 0.16524f;
+                        flDataIn[23] = 1e-6f;
                     }
                 }
 
-                if ((MyGlobal.boRDEnabled && Math.Round(DataIn.flCalcIn[45], 2) == 0))
+                if (MyGlobal.boRDEnabled && Math.Round(DataIn.flCalcIn[45], 2) == 0)
                 {
                     boMCDestr = false;
                 }
 
-                boCounterCurrent = Utilities.Iif<bool>(Math.Round(flDataIn[26] - 1, 2) == 0, true, false);
+                boCounterCurrent = Math.Round(flDataIn[26] - 1, 2) == 0;
 
                 sNC = DataIn.sNC;
                 sNC_ON = DataIn.sNC_ON;
@@ -769,7 +769,7 @@ namespace sTcsIDLL
                 if (!cGenUtil.RefrigerantIsAvailable(lngCode, MyGlobal.E_REF))
                 {
                     lngError = 500000L;
-                    sError = cExceptions.FormatMessage("", "E0003", (null), (null), -999);
+                    sError = cExceptions.FormatMessage("", "E0003", null, null, -999);
                     return;
                 }
 
@@ -782,7 +782,7 @@ namespace sTcsIDLL
                 if (!cGenUtil.CheckTubeCompatibility(sTubeMat, lngCode))
                 {
                     lngError = 500000L;
-                    sError = cExceptions.FormatMessage("", "E0002", (null), (null), -999);
+                    sError = cExceptions.FormatMessage("", "E0002", null, null, -999);
                     return;
                 }
                 AssignRefFlag(ref flRefFlag, lngCode);
@@ -1059,7 +1059,7 @@ namespace sTcsIDLL
 
                                 flDataIn[100] = flNRC[iRow];
                                 flDataIn[99] = flTube[iRow];
-                                if ((sModNBaf != "%"))
+                                if (sModNBaf != "%")
                                 {
                                     Array.Resize(ref NBaffle, 1);
                                     NBaffle[0] = Convert.ToSingle(sModNBaf);
@@ -1212,14 +1212,14 @@ namespace sTcsIDLL
                                         if (boFastDelProd & boDatesOK)
                                         {
                                             boExecuteResult = false;
-                                            sMessage = cExceptions.FormatMessage("", "E0750", (null), (null), -999);
+                                            sMessage = cExceptions.FormatMessage("", "E0750", null, null, -999);
                                         }
                                         else
                                         {
                                             boExecuteResult = true;
                                         }
 
-                                        if ((boExecuteResult))
+                                        if (boExecuteResult)
                                         {
                                             Utilities.InitRoutine(ref sMessage, ref lErr);
                                             flOUTOld = new float[280];
@@ -1234,7 +1234,7 @@ namespace sTcsIDLL
 
                                             if (String.Equals(GR[J].sCFG, "LT", StringComparison.InvariantCultureIgnoreCase))
                                             {
-                                                sError = cExceptions.FormatMessage(sError, "W0995", (null), (null), -999);
+                                                sError = cExceptions.FormatMessage(sError, "W0995", null, null, -999);
                                             }
 
                                             GR[J].sNC = sNC;
@@ -1252,10 +1252,10 @@ namespace sTcsIDLL
 
                                             boResultOK = CheckErrorAfterCalculation_E(GR[J].iErrLevel);
 
-                                            if ((boResultOK))
+                                            if (boResultOK)
                                             {
                                                 lngError = 500000L;
-                                                sError = cExceptions.FormatMessage("", "E0013", (null), (null), -999);
+                                                sError = cExceptions.FormatMessage("", "E0013", null, null, -999);
                                                 sError += GR[J].sMSG[0];
                                                 break;
                                             }
@@ -1322,14 +1322,14 @@ namespace sTcsIDLL
                             {
                                 lngError = 500000L;
                                 if (string.IsNullOrEmpty(sError))
-                                    sError = cExceptions.FormatMessage("", "E0014", (null), (null), -999);
+                                    sError = cExceptions.FormatMessage("", "E0014", null, null, -999);
                             }
                         }
                         else
                         {
                             lngError = 500000L;
                             if (string.IsNullOrEmpty(sError))
-                                sError = cExceptions.FormatMessage("", "E0014", (null), (null), -999);
+                                sError = cExceptions.FormatMessage("", "E0014", null, null, -999);
                         }
                     }
                 }
@@ -1337,7 +1337,7 @@ namespace sTcsIDLL
                 {
                     lngError = 500000L;
                     if (string.IsNullOrEmpty(sError))
-                        sError = cExceptions.FormatMessage("", "E0014", (null), (null), -999);
+                        sError = cExceptions.FormatMessage("", "E0014", null, null, -999);
                 }
             }
 
@@ -1478,7 +1478,6 @@ namespace sTcsIDLL
                                                OleDbConnection cn, ref long lngError, ref string sError, long lngAll = -1, string sDataSource = "")
         {
             DataTable myDT = new DataTable();
-            long lngErr = -2147217890;
             bool boResultOK = true;
             int n = 0, h = -1, m = 0, k = -1;
             string sCodes = "";
@@ -1492,7 +1491,7 @@ namespace sTcsIDLL
 
             try
             {
-                CDBEvap.GetCorrectiveFactors_E(boEvap, ref myDT, sSeries, sModel, sMainPath, cn, ref lngError, ref sError, sDataSource = "");
+                CDBEvap.GetCorrectiveFactors_E(boEvap, ref myDT, sSeries, sModel, sMainPath, cn, ref lngError, ref sError, "");
                 if (lngError > 0)
                 {
                     return false;
@@ -1527,7 +1526,7 @@ namespace sTcsIDLL
                             }
                         }
 
-                        if (k > (-1)) break;
+                        if (k > -1) break;
                     }
 
                     if (k < 0)
@@ -1540,7 +1539,7 @@ namespace sTcsIDLL
                                 break;
                             }
 
-                            sError = cExceptions.FormatMessage("", "E0032", (null), (null), -999);
+                            sError = cExceptions.FormatMessage("", "E0032", null, null, -999);
                         }
                     }
                 }
@@ -1575,7 +1574,7 @@ namespace sTcsIDLL
                         {
                             boResultOK = false;
                             lngError = 500000L;
-                            sError = cExceptions.FormatMessage("", "E0031", lngAll.ToString("0.00"), (null), -999);
+                            sError = cExceptions.FormatMessage("", "E0031", lngAll.ToString("0.00"), null, -999);
                             break;
                         }
                     }
@@ -1818,38 +1817,38 @@ namespace sTcsIDLL
                     {
                         lngError = 500000L;
                         sError = cExceptions.FormatMessage("", "E0020", null, null, -999);
-                        return functionReturnValue = false;
+                        return false;
                     }
                     if (flSubc < 0)
                     {
                         lngError = 500000L;
                         sError = cExceptions.FormatMessage("", "E0021", null, null, -999);
-                        return functionReturnValue = false;
+                        return false;
                     }
                     flLimit = flTCond - flTDew;
                     if (flSubc >= flLimit)
                     {
                         lngError = 500000L;
                         sError = cExceptions.FormatMessage("", "E0022", flLimit.ToString("0.00"), null, 0);
-                        return functionReturnValue = false;
+                        return false;
                     }
                     if (flTDew < flTMin)
                     {
                         lngError = 500000L;
                         sError = cExceptions.FormatMessage("", "E0018", flTDew.ToString("0.00"), flTMin.ToString("0.00"), 1);
-                        return functionReturnValue = false;
+                        return false;
                     }
                     if (flTDew > flTMax)
                     {
                         lngError = 500000L;
                         sError = cExceptions.FormatMessage("", "E0019", flTDew.ToString("0.00"), flTMax.ToString("0.00"), 1);
-                        return functionReturnValue = false;
+                        return false;
                     }
                     if (flDTsuph < 0)
                     {
                         lngError = 500000L;
                         sError = cExceptions.FormatMessage("", "E0023", null, null, -999);
-                        return functionReturnValue = false;
+                        return false;
                     }
                 }
                 else
@@ -1860,7 +1859,7 @@ namespace sTcsIDLL
                     {
                         lngError = 500000L;
                         sError = cExceptions.FormatMessage("", "E0023", null, null, -999);
-                        return functionReturnValue = false;
+                        return false;
                     }
                 }
                 return functionReturnValue;
@@ -2129,33 +2128,33 @@ namespace sTcsIDLL
                     {
                         lngError = 500000L;
                         sError = cExceptions.FormatMessage("", "E0024", null, null, -999);
-                        return functionReturnValue = false;
+                        return false;
                     }
                     if (flWTo < flWToMin)
                     {
                         lngError = 500000L;
                         sError = cExceptions.FormatMessage("", "E0016", flWToMin.ToString("0"), 1, -999);
-                        return functionReturnValue = false;
+                        return false;
                     }
                     flDelta = flWTo - flTdew;
                     if (flDelta < 0)
                     {
                         lngError = 500000L;
                         sError = cExceptions.FormatMessage("", "E0037", null, null, -999);
-                        return functionReturnValue = false;
+                        return false;
                     }
                     if (flDelta < flChk[12])
                     {
                         lngError = 500000L;
                         sError = cExceptions.FormatMessage("", "E0036", flDelta.ToString("0.00"), flChk[12].ToString("0.00"), 0);
-                        return functionReturnValue = false;
+                        return false;
                     }
                     flDelta = flWTi - flTdew;
                     if (flDelta > flChk[15])
                     {
                         lngError = 500000L;
                         sError = cExceptions.FormatMessage("", "E0026", flChk[15].ToString("0.00"), null, 0);
-                        return functionReturnValue = false;
+                        return false;
                     }
                     if (boCounterCurrent)
                         flLimit = flChk[8] * (flWTi - flTdew);
@@ -2169,7 +2168,7 @@ namespace sTcsIDLL
                     {
                         lngError = 500000L;
                         sError = cExceptions.FormatMessage("", "E0025", flLimit.ToString("0.00"), null, 0);
-                        return functionReturnValue = false;
+                        return false;
                     }
                 }
                 else
@@ -2178,7 +2177,7 @@ namespace sTcsIDLL
                     {
                         lngError = 500000L;
                         sError = cExceptions.FormatMessage("", "E0027", null, null, -999);
-                        return functionReturnValue = false;
+                        return false;
                     }
                     flLimit = flChk[12];
                     if (boCounterCurrent)
@@ -2188,7 +2187,7 @@ namespace sTcsIDLL
                         {
                             lngError = 500000L;
                             sError = cExceptions.FormatMessage("", "E0028", flLimit.ToString("0.00"), null, 0);
-                            return functionReturnValue = false;
+                            return false;
                         }
                     }
                     else
@@ -2198,7 +2197,7 @@ namespace sTcsIDLL
                         {
                             lngError = 500000L;
                             sError = cExceptions.FormatMessage("", "E0029", flLimit.ToString("0.00"), null, 0);
-                            return functionReturnValue = false;
+                            return false;
                         }
                     }
                     flDelta = flTdew - flWTi;
@@ -2206,7 +2205,7 @@ namespace sTcsIDLL
                     {
                         lngError = 500000L;
                         sError = cExceptions.FormatMessage("", "E0030", flChk[14].ToString("0.00"), null, 0);
-                        return functionReturnValue = false;
+                        return false;
                     }
                 }
                 return functionReturnValue;
@@ -2273,7 +2272,7 @@ namespace sTcsIDLL
             if (!boSingleModel)
             {
                 if (DpTolShell > 0) DpMinShell = DpMaxShell - DpTolShell;
-                if ((DpTubeNom > 0))
+                if (DpTubeNom > 0)
                 {
                     DpMinEvBank = DpTubeNom - 0.5F * 100000;
                     DpMaxEvBank = DpTubeNom + 0.5F * 100000;
@@ -2374,12 +2373,12 @@ namespace sTcsIDLL
 
             if (!boSQD) return;
 
-            if (Math.Round((TeDEWcalc - Tmin), 4) < 0)
+            if (Math.Round(TeDEWcalc - Tmin, 4) < 0)
             {
                 boCalcNext.TeMIN = false;
                 return;
             }
-            if (Math.Round((TeDEWcalc - Tmax), 4) > 0)
+            if (Math.Round(TeDEWcalc - Tmax, 4) > 0)
             {
                 boCalcNext.TeMAX = false;
                 return;
@@ -2393,12 +2392,12 @@ namespace sTcsIDLL
 
             if (!boSQD) return;
 
-            if (Math.Round((DpRefCalc - Tmin), 4) < 0)
+            if (Math.Round(DpRefCalc - Tmin, 4) < 0)
             {
                 boCalcNext.DpRefMIN = false;
                 return;
             }
-            if (Math.Round((DpRefCalc - Tmax), 4) > 0)
+            if (Math.Round(DpRefCalc - Tmax, 4) > 0)
             {
                 boCalcNext.DpRefMAX = false;
                 return;
@@ -2440,8 +2439,8 @@ namespace sTcsIDLL
 
         private float GetActiveCircuitsNumber(string strCircActive, string strCircTotal)
         {
-            float flCircNum = (float)Convert.ToSingle(strCircTotal),
-                flCircActive = (float)Convert.ToSingle(strCircActive);
+            float flCircNum = Convert.ToSingle(strCircTotal),
+                flCircActive = Convert.ToSingle(strCircActive);
 
             if (flCircActive > flCircNum)
                 flCircActive = flCircNum;
@@ -2475,7 +2474,7 @@ namespace sTcsIDLL
             if (modParts.Length < 3)
             {
                 functionReturnValue = false;
-                sEr = cExceptions.FormatMessage("", "E0760", (null), (null), -999); //"Invalid model code.";
+                sEr = cExceptions.FormatMessage("", "E0760", null, null, -999); //"Invalid model code.";
                 lngEr = 500000L;
             }
             else
@@ -2483,14 +2482,14 @@ namespace sTcsIDLL
                 if (modParts[0].Length != 10)
                 {
                     functionReturnValue = false;
-                    sEr = cExceptions.FormatMessage("", "E0761", (null), (null), -999); //"Wrong series model number.";
+                    sEr = cExceptions.FormatMessage("", "E0761", null, null, -999); //"Wrong series model number.";
                     lngEr = 500000L;
                     return functionReturnValue;
                 }
                 if (modParts[1].Length != 2)
                 {
                     functionReturnValue = false;
-                    sEr = cExceptions.FormatMessage("", "E0762", (null), (null), -999); //"Wrong tubes number.";
+                    sEr = cExceptions.FormatMessage("", "E0762", null, null, -999); //"Wrong tubes number.";
                     lngEr = 500000L;
                     return functionReturnValue;
                 }
@@ -2498,7 +2497,7 @@ namespace sTcsIDLL
                 if ((Convert.ToInt32(modParts[1]) % 2) == 0)
                 {
                     functionReturnValue = false;
-                    sEr = cExceptions.FormatMessage("", "E0764", (null), (null), -999); //"Odd number required for tubes number.";
+                    sEr = cExceptions.FormatMessage("", "E0764", null, null, -999); //"Odd number required for tubes number.";
                     lngEr = 500000L;
                     return functionReturnValue;
                 }
@@ -2506,7 +2505,7 @@ namespace sTcsIDLL
                 if (modParts[2].Length != 4)
                 {
                     functionReturnValue = false;
-                    sEr = cExceptions.FormatMessage("", "E0763", (null), (null), -999); //"Wrong distribution code.";
+                    sEr = cExceptions.FormatMessage("", "E0763", null, null, -999); //"Wrong distribution code.";
                     lngEr = 500000L;
                     return functionReturnValue;
                 }
@@ -2535,11 +2534,11 @@ namespace sTcsIDLL
         private bool boCheckEmptyName(string sMod, ref long lngEr, ref string sEr)
         {
             bool functionReturnValue = false;
-            if ((string.IsNullOrEmpty(sMod)))
+            if (string.IsNullOrEmpty(sMod))
             {
                 functionReturnValue = true;
                 lngEr = 500000L;
-                sEr = cExceptions.FormatMessage("", "E0015", (null), (null), -999); //"Missing model name input";
+                sEr = cExceptions.FormatMessage("", "E0015", null, null, -999); //"Missing model name input";
             }
 
             return functionReturnValue;

@@ -23,7 +23,7 @@ namespace sTcsIDLL
             }
             else
             {
-                sWorkingFolder = sMGsExePath + "".Substring(0, "".Length);
+                sWorkingFolder = sMGsExePath;
             }
             return sWorkingFolder;
         }
@@ -50,7 +50,7 @@ namespace sTcsIDLL
                 while (flBNum[i - 1] < flB2)
                 {
                     Array.Resize(ref flBNum, i + 1);
-                    flBNum[i] = flBNum[i - 1] + (float)2.0;
+                    flBNum[i] = flBNum[i - 1] + 2f;
                     i++;
                 }
             }
@@ -213,11 +213,7 @@ namespace sTcsIDLL
                 sErrMsg = "";
                 for (i = 0; i < sParts.Length; i++)
                 {
-                    sErrMsg += sParts[i];
-                    if (i < sParts.Length)
-                    {
-                        sErrMsg += "/";
-                    }
+                    sErrMsg += sParts[i] + "/";
                 }
             }
         }

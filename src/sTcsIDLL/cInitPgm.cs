@@ -319,7 +319,7 @@ namespace sTcsIDLL
 
         private void GetCheckValues(ref cMyGlobals MyGlobal, ref string sError, ref long lngError)
         {
-            float flDum = (float)0.0;
+            float flDum = 0f;
             int i = 0;
 
             string[] sDummy = new string[] { };
@@ -502,7 +502,6 @@ namespace sTcsIDLL
 
         public void GetAvailableUnitSystems(ref cMyGlobals MyGlobal, ref string sError, ref long lngError)
         {
-            int i = -1;
             CUnitSystems unitSystems;
             List<string> sLines = new List<string>();
             string sFile = MyGlobal.sExePath + "data\\UnitSystems.dat";
@@ -522,10 +521,8 @@ namespace sTcsIDLL
                     sr.Close();
                 }
 
-                i = -1;
                 foreach (string sLine in sLines)
                 {
-                    i++;
                     sWords = sLine.Split(sSeparator.ToCharArray());
                     unitSystems = new CUnitSystems();
                     unitSystems.iFlag = Convert.ToInt16(sWords[0]);

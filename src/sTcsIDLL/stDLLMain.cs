@@ -608,7 +608,7 @@ namespace sTcsIDLL {
             
             
             int iInUnit = CMeasUnitSystem.GetMUnitsIndex(sMUS, ref sError, ref lngError);
-            int i, j;
+            int i;
             int iMax = Input != null ? Input.Length : 0;
 		
             MyGlobal.iUNIT = iInUnit;   //  sto fisso le unit in input
