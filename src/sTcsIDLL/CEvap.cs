@@ -187,7 +187,7 @@ namespace sTcsIDLL
             string sSeries, string sModel, string sMainPath, string sDecSep, string sDecSepForbid, OleDbConnection cn, 
             ref long lngErr, ref string sErrMsg, int iUNIT, string[] sEvaWarn, string sDataSource = "")
         {
-            float TdewChkMinLT = -1E+35F;
+            float TdewChkMinLT = cDllConsts.flUNDEF;
             string mySource = "SaveResult_E";
             float[] flOUTNew = new float[280];
 
@@ -298,7 +298,7 @@ namespace sTcsIDLL
         {
             int lCode = Convert.ToInt32(lngCode);
             short iUnit = 2;
-            float Twout = -1e+35f;
+            float Twout = cDllConsts.flUNDEF;
 
             EDXR.SetFluid(lCode, Twout, iUnit, ref lngErr, ref sErrMsg);
         }
@@ -532,8 +532,8 @@ namespace sTcsIDLL
         private void AssignTubeRows(ref float[] flNR, ref float[] flTT, string sNRC, ref long lngError, ref string sError)
         {
             bool boRowFound = false;
-            float NRC = -1e+35F,
-                TubeTkn = -1e+35F;
+            float NRC = cDllConsts.flUNDEF,
+                TubeTkn = cDllConsts.flUNDEF;
             int i = -1;
             string mySource = "AssignTubeRows";
 
@@ -602,11 +602,11 @@ namespace sTcsIDLL
                     boFastDelProd = false,
                     boDatesOK = false;
 
-            double Vt_max = -1E+35F;
+            double Vt_max = cDllConsts.flUNDEF;
 
-            float Ds = -1E+35F,
+            float Ds = cDllConsts.flUNDEF,
                 flTester = 0,
-                Vt = -1E+35F,
+                Vt = cDllConsts.flUNDEF,
                 TDew,
                 flMinRefDpVar = -30,
                 flMaxRefDpVar = 50,
@@ -623,7 +623,7 @@ namespace sTcsIDLL
                 MinModSq35 = 0,
                 DelBaf_min = 1E+35F,
                 Vt_min = 0,
-                T2phase = -1E+35F;
+                T2phase = cDllConsts.flUNDEF;
 
             int J = -1,
                 iBaf = -1,
@@ -721,7 +721,7 @@ namespace sTcsIDLL
                     flDataIn[9] = 0;
                     flDataIn[10] = 1;
                     flDataIn[16] = 0;
-                    flDataIn[22] = -1E+35F;
+                    flDataIn[22] = cDllConsts.flUNDEF;
                     flDataIn[23] = 0;
                     flDataIn[26] = 1;
                     if (flDataIn[27] < 0)
@@ -1741,8 +1741,8 @@ namespace sTcsIDLL
 
         public void AssignSeriesChkVal_E(string sSeries, DataRow myDRchkv, ref float DtSupe_SF, ref float AppWoutMin)
         {
-            float flDtSupeMin = -1E+35F,
-                flAppWoutMax = -1E+35F;
+            float flDtSupeMin = cDllConsts.flUNDEF,
+                flAppWoutMax = cDllConsts.flUNDEF;
 
             if (DtSupe_SF < 0)
                 flDtSupeMin = 0.7F;
@@ -1767,16 +1767,16 @@ namespace sTcsIDLL
         {
             bool functionReturnValue = true;
             bool boBelowLimit = false;
-            float flLimit = -1E+35F,
-                flTDew = -1E+35F,
-                flTApp = -1E+35F,
-                flTMin = -1E+35F,
-                flTMax = -1E+35F,
-                flSubc = -1E+35F,
-                flDTsuph = -1E+35F,
-                flTCond = -1E+35F,
-                flWTi = -1E+35F,
-                flWTo = -1E+35F;
+            float flLimit = cDllConsts.flUNDEF,
+                flTDew = cDllConsts.flUNDEF,
+                flTApp = cDllConsts.flUNDEF,
+                flTMin = cDllConsts.flUNDEF,
+                flTMax = cDllConsts.flUNDEF,
+                flSubc = cDllConsts.flUNDEF,
+                flDTsuph = cDllConsts.flUNDEF,
+                flTCond = cDllConsts.flUNDEF,
+                flWTi = cDllConsts.flUNDEF,
+                flWTo = cDllConsts.flUNDEF;
             string mySource = "CheckInputData_E";
 
             try
@@ -1876,7 +1876,7 @@ namespace sTcsIDLL
         private bool CheckSeriesVSTMin(bool boRD, float flTDew, float flWTo, float TminRef, ref string sError, ref long lngError)
         {
             bool functionReturnValue = false;
-            float flTMean = -1E+35F,
+            float flTMean = cDllConsts.flUNDEF,
                 flTMeanMin = -40;
 
             if (flTDew < -275)
@@ -1963,7 +1963,7 @@ namespace sTcsIDLL
 
         private string GetShellCodeFromSize(string sShell, string strDecSep, string strDecSepForbid)
         {
-            double dShell = -1E+35F;
+            double dShell = cDllConsts.flUNDEF;
             Utilities.PassStringToDouble(sShell, strDecSep, strDecSepForbid, ref dShell);
             return Convert.ToString(Convert.ToInt16(Math.Round(dShell * 100, 0)));
         }
@@ -2113,8 +2113,8 @@ namespace sTcsIDLL
         private bool CheckBalanceInputData_E(float flWTi, float flWTo, float flTdew, float flDTsuph, float flTCbub, bool boCounterCurrent, bool boEvap, float[] flChk, ref string sError, ref long lngError)
         {
             bool functionReturnValue = true;
-            float flDelta = -1E+35F,
-                flLimit = -1E+35F,
+            float flDelta = cDllConsts.flUNDEF,
+                flLimit = cDllConsts.flUNDEF,
                 flWToMin = -20;
             string mySource = "CheckBalanceInputData_E";
 
@@ -2220,9 +2220,9 @@ namespace sTcsIDLL
 
         private void InitCorrFactors(ref float KCorrF, ref float DpCorrF)
         {
-            if (Math.Round(KCorrF - -1E+35F, 3) == 0 || Math.Round(KCorrF, 3) == 0)
+            if (Math.Round(KCorrF - cDllConsts.flUNDEF, 3) == 0 || Math.Round(KCorrF, 3) == 0)
                 KCorrF = 1;
-            if (Math.Round(DpCorrF - -1E+35F, 3) == 0 || Math.Round(DpCorrF, 3) == 0)
+            if (Math.Round(DpCorrF - cDllConsts.flUNDEF, 3) == 0 || Math.Round(DpCorrF, 3) == 0)
                 DpCorrF = 1;
         }
 
@@ -2245,8 +2245,8 @@ namespace sTcsIDLL
 
         public void CalculateTCond(ref float rTCB, ref float rTCD, ref long lngError, ref string sError)
         {
-            float rTMean = -1E+35F,
-                rTStart = -1E+35F;
+            float rTMean = cDllConsts.flUNDEF,
+                rTStart = cDllConsts.flUNDEF;
 
             if (rTCB < -275 && rTCD < -275)
             {
@@ -2254,7 +2254,7 @@ namespace sTcsIDLL
                 sError = cExceptions.FormatMessage("", "E0035", null, null, -999);
                 return;
             }
-            EDXR.CalculateMeanRefTemperature(false, ref rTCD, ref rTMean, ref rTStart, ref lngError, ref sError, ref rTCB, -1E+35F);
+            EDXR.CalculateMeanRefTemperature(false, ref rTCD, ref rTMean, ref rTStart, ref lngError, ref sError, ref rTCB, cDllConsts.flUNDEF);
         }
 
         public void CalculateRTMean(bool boTeStart, long lngRCode, ref float rTCB, float rTSubc, ref float rTD, ref float rTMean, ref float rTStart, ref long lngError, ref string sError)
@@ -2264,9 +2264,9 @@ namespace sTcsIDLL
 
         private void AssignResultFilterValues_E(ref CResTol Tol_Ev, ref float DpMaxShell, ref float DpTolShell, ref float DpMinShell, float DpTubeNom, float TSatTol, float TSatNom, bool boSingleModel = false)
         {
-            float DpMinEvBank = -1E+35F,
+            float DpMinEvBank = cDllConsts.flUNDEF,
             DpMaxEvBank = 1E+35F,
-            TmpMinEv = -1E+35F,
+            TmpMinEv = cDllConsts.flUNDEF,
             TmpMaxEv = 1E+35F;
 
             if (!boSingleModel)

@@ -6,13 +6,13 @@ namespace sTcsIDLL
 	public class CResTol
 	{
 		public int iShDp = -1;
-		public float ShDpMin = -1e+35f;
+		public float ShDpMin = cDllConsts.flUNDEF;
 		public float ShDpMax = 1e+35f;
 		public int iTDp = -1;
-		public float TDpMin = -1e+35f;
+		public float TDpMin = cDllConsts.flUNDEF;
 		public float TDpMax = 1e+35f;
 		public int iTSat = -1;
-		public float TSatMin = -1e+35f;
+		public float TSatMin = cDllConsts.flUNDEF;
 		public float TSatMax = 1e+35f;
 	}
 }

@@ -232,9 +232,9 @@ namespace sTcsIDLL
                     }
                 }
                 SDModel = GetSDTModel(oroXXOK, iTarget, flTarget);
-                if (Math.Round(FMin - -1e+35f) == 0 || FMin < 0)
+                if (Math.Round(FMin - cDllConsts.flUNDEF) == 0 || FMin < 0)
                 {
-                    if (Math.Round(FMax - -1e+35f) == 0 || FMax < 0)
+                    if (Math.Round(FMax - cDllConsts.flUNDEF) == 0 || FMax < 0)
                     {
                         iFiltered = oroXXOK.Length;
                         Array.Resize(ref XX, iFiltered);
@@ -363,10 +363,10 @@ namespace sTcsIDLL
             int iResults;
             int i;
             float dNearest = 1e+35f;
-            float dNuttyNeg = -1e+35f;
-            float dTestValue = -1e+35f;
+            float dNuttyNeg = cDllConsts.flUNDEF;
+            float dTestValue = cDllConsts.flUNDEF;
             iResults = GR.Length;
-            if (Math.Round(flTarget - -1e+35f, 4) != 0)
+            if (Math.Round(flTarget - cDllConsts.flUNDEF, 4) != 0)
             {
                 if (boPositive)
                 {
@@ -419,7 +419,7 @@ namespace sTcsIDLL
             int iResults;
             int i;
             cDLL_Outputs[] XCast = new cDLL_Outputs[0];
-            float dTestValue = -1e+35f;
+            float dTestValue = cDllConsts.flUNDEF;
             float dNearest = 1e+35f;
             int iXFound = -1;
             iResults = GR.Length;
@@ -431,7 +431,7 @@ namespace sTcsIDLL
                     iXFound += 1;
                     Array.Resize(ref XCast, iXFound + 1);
                     XCast[iXFound] = GR[i];
-                    if (Math.Round(flTarget - -1e+35f, 4) != 0)
+                    if (Math.Round(flTarget - cDllConsts.flUNDEF, 4) != 0)
                     {
                         dTestValue = XCast[iXFound].flROUT[iTarget] - flTarget;
                         if (dTestValue >= 0 && dTestValue < dNearest)
