@@ -29,7 +29,7 @@ namespace sTcsIDLL
                 HiGas = cDllConsts.flUNDEF,
                 Ho = cDllConsts.flUNDEF;
             int lngcod = -999,
-                flTyp = 0;
+                iTyp = 0;
             int lIndex = -1;
             string mySource = "ThermalBalance_E";
             short iUnit = 0;
@@ -73,37 +73,37 @@ namespace sTcsIDLL
                 switch (lIndex)
                 {
                     case 0:
-                        flTyp = 4;
+                        iTyp = 4;
                         TSat = flIN[12];
                         He = flIN[13];
                         HiVap = flIN[14];
                         break;
                     case 2:
-                        flTyp = 3;
+                        iTyp = 3;
                         TSat = flIN[12];
                         He = flIN[13];
                         HiGas = flIN[11];
                         break;
                     case 3:
-                        flTyp = 1;
+                        iTyp = 1;
                         HiVap = flIN[14];
                         He = flIN[13];
                         HiGas = flIN[11];
                         break;
                     case 4:
-                        flTyp = 2;
+                        iTyp = 2;
                         HiVap = flIN[14];
                         TSat = flIN[12];
                         HiGas = flIN[11];
                         break;
                 }
                 
-                Hi = Convert.ToSingle(EDXR.BalanceSingPh(flTyp, Ho, PSat, lngcod, TSat, He, HiVap, HiGas, iUnit, boEvap, ref lngError, ref sError));
+                Hi = Convert.ToSingle(EDXR.BalanceSingPh(iTyp, Ho, PSat, lngcod, TSat, He, HiVap, HiGas, iUnit, boEvap, ref lngError, ref sError));
 
                 if (lngError != 0)
                     return false;
 
-                switch (flTyp)
+                switch (iTyp)
                 {
                     case 1:
                         flIN[12] = Hi;
@@ -595,7 +595,7 @@ namespace sTcsIDLL
                     boEvap = true,
                     boOtherFl = false,
                     boSQD = false,
-                    boResultOK = false,
+                    boFatalError = false,
                     boMCDestr = true,
                     boSinglMod = false,
                     boExecuteResult = true,
@@ -606,23 +606,23 @@ namespace sTcsIDLL
 
             float Ds = cDllConsts.flUNDEF,
                 flTester = 0,
-                Vt = cDllConsts.flUNDEF,
+                Lt = cDllConsts.flUNDEF,
                 TDew,
                 flMinRefDpVar = -30,
                 flMaxRefDpVar = 50,
                 DgRefLow = -999,
                 DgRefHgh = -999,
-                VFRshell = 1E+35F,
-                thVFRMAX_Prev = 1E+35F,
-                MaxModSq45 = 1E+35F,
-                DpMAXshell_Prev = 1E+35F,
-                DpRefMAX_Prev = 1E+35F,
-                MaxModSq24 = 1E+35F,
-                DpMin = 0,
-                DPRefMin_Prev = 0,
-                MinModSq35 = 0,
-                DelBaf_min = 1E+35F,
-                Vt_min = 0,
+                BafShVFRMax = 1E+35F,
+                MaxBafVFR_TubeL = 1E+35F,
+                MaxBafVFR_Shell = 1E+35F,
+                BafShDpMax = 1E+35F,
+                MaxBafDp_TubeL = 1E+35F,
+                MaxBafDp_Shell = 1E+35F,
+                BafShDpMin = 0,
+                MinBafDp_TubeL = 0,
+                MinBafDp_Shell = 0,
+                BafDpRefMin = 1E+35F,
+                BafTeMin = 0,
                 T2phase = cDllConsts.flUNDEF;
 
             int J = -1,
@@ -666,7 +666,7 @@ namespace sTcsIDLL
                 SeriesInput = "",
                 sShConn = "",
                 sModShell = "",
-                Sh_Conn_IN = "",
+                sShellDE = "",
                 sModSize = "",
                 sModLeng = "",
                 TubeL = "",
@@ -674,14 +674,14 @@ namespace sTcsIDLL
                 NumBaff = "",
                 NtotB = "",
                 sTubeMat = "",
-                flRefFlag = "",
-                tSatusDelay = "";
+                sRefFlag = "",
+                sDelTime = "";
 
             string[] sModelList = new string[0];
 
             System.Data.DataRow myDTR = null;
             System.Data.DataRow myDTRbase = null;
-            System.Data.DataRow myDTShDist = null;
+            System.Data.DataRow myDTRtube = null;
             System.Data.DataRow myDTchkv = null;
             System.Data.DataTable myDTBase = new System.Data.DataTable();
             System.Data.DataTable myDTDist = new System.Data.DataTable();
@@ -785,7 +785,7 @@ namespace sTcsIDLL
                     sError = cExceptions.FormatMessage("", "E0002", null, null, -999);
                     return;
                 }
-                AssignRefFlag(ref flRefFlag, lngCode);
+                AssignRefFlag(ref sRefFlag, lngCode);
 
                 AssignFixedCheckValues_E(boEvap, flCHK, MyGlobal.flEvapCheck);
                 AssignFCflags_E(boEvap, DataIn.flCalcIn[41], DataIn.flCalcIn[42], flCHK, MyGlobal.boRDEnabled);
@@ -933,27 +933,27 @@ namespace sTcsIDLL
                             }
                             if (!myCNextCalc.shVFRMax)
                             {
-                                MaxModSq45 = Convert.ToSingle(Math.Ceiling((VFRshell + 1f) * flDataIn[46] / Ds - 1f));
-                                if ((MaxModSq45 % 2f) == 0f) MaxModSq45 += 1;
+                                MaxBafVFR_Shell = Convert.ToSingle(Math.Ceiling((BafShVFRMax + 1f) * flDataIn[46] / Ds - 1f));
+                                if ((MaxBafVFR_Shell % 2f) == 0f) MaxBafVFR_Shell += 1;
                                 myCNextCalc.shVFRMax = true;
-                                VFRshell = 1E+35F;
-                                thVFRMAX_Prev = 1E+35F;
+                                BafShVFRMax = 1E+35F;
+                                MaxBafVFR_TubeL = 1E+35F;
                             }
                             if (!myCNextCalc.ShellDpMax)
                             {
-                                MaxModSq24 = Convert.ToSingle(Math.Ceiling((DpMAXshell_Prev + 1f) * flDataIn[46] / Ds - 1f));
-                                if ((MaxModSq24 % 2f) == 0f) MaxModSq24 += 1;
+                                MaxBafDp_Shell = Convert.ToSingle(Math.Ceiling((BafShDpMax + 1f) * flDataIn[46] / Ds - 1f));
+                                if ((MaxBafDp_Shell % 2f) == 0f) MaxBafDp_Shell += 1;
                                 myCNextCalc.ShellDpMax = true;
-                                DpMAXshell_Prev = 1E+35F;
-                                DpRefMAX_Prev = 1E+35F;
+                                BafShDpMax = 1E+35F;
+                                MaxBafDp_TubeL = 1E+35F;
                             }
                             if (!myCNextCalc.ShellDpMin)
                             {
-                                MinModSq35 = Convert.ToSingle(Math.Floor((DpMin + 1f) * flDataIn[46] / Ds - 1f));
-                                if ((MinModSq35 % 2f) == 0f) MinModSq35 -= 1;
+                                MinBafDp_Shell = Convert.ToSingle(Math.Floor((BafShDpMin + 1f) * flDataIn[46] / Ds - 1f));
+                                if ((MinBafDp_Shell % 2f) == 0f) MinBafDp_Shell -= 1;
                                 myCNextCalc.ShellDpMin = true;
-                                DpMin = 0;
-                                DPRefMin_Prev = 0;
+                                BafShDpMin = 0;
+                                MinBafDp_TubeL = 0;
                             }
 
                             myCNextCalc.Distr = true;
@@ -969,15 +969,15 @@ namespace sTcsIDLL
                         {
                             if (!string.IsNullOrEmpty(sModLengCod))
                             {
-                                myDTShDist = myDTTube.Select("ID_TUBEL = " + sModLengCod)[iTubeL];
+                                myDTRtube = myDTTube.Select("ID_TUBEL = " + sModLengCod)[iTubeL];
                                 iTubeL = myDTTube.Rows.Count;
                             }
                             else
                             {
-                                myDTShDist = myDTTube.Rows[iTubeL];
+                                myDTRtube = myDTTube.Rows[iTubeL];
                             }
 
-                            AssignTubeLength_E(myDTShDist, ref flDataIn[54], ref lngError, ref sError);
+                            AssignTubeLength_E(myDTRtube, ref flDataIn[54], ref lngError, ref sError);
                             if (!boSinglMod && (iTubeL > 0))
                             {
                                 if (!myCNextCalc.tVMax)
@@ -987,17 +987,17 @@ namespace sTcsIDLL
                                 }
                                 if (!myCNextCalc.shVFRMax)
                                 {
-                                    thVFRMAX_Prev = Convert.ToSingle(Math.Ceiling((VFRshell + 1f) * flDataIn[54] / Vt - 1f));
-                                    if ((thVFRMAX_Prev % 2f) == 0f) thVFRMAX_Prev += 1;
+                                    MaxBafVFR_TubeL = Convert.ToSingle(Math.Ceiling((BafShVFRMax + 1f) * flDataIn[54] / Lt - 1f));
+                                    if ((MaxBafVFR_TubeL % 2f) == 0f) MaxBafVFR_TubeL += 1;
                                     myCNextCalc.shVFRMax = true;
-                                    VFRshell = 1E+35F;
+                                    BafShVFRMax = 1E+35F;
                                 }
                                 if (!myCNextCalc.ShellDpMax)
                                 {
-                                    DpRefMAX_Prev = Convert.ToSingle(Math.Ceiling((DpMAXshell_Prev + 1f) * flDataIn[54] / Vt - 1f));
-                                    if ((DpRefMAX_Prev % 2f) == 0f) DpRefMAX_Prev += 1;
+                                    MaxBafDp_TubeL = Convert.ToSingle(Math.Ceiling((BafShDpMax + 1f) * flDataIn[54] / Lt - 1f));
+                                    if ((MaxBafDp_TubeL % 2f) == 0f) MaxBafDp_TubeL += 1;
                                     myCNextCalc.ShellDpMax = true;
-                                    DpMAXshell_Prev = 1E+35F;
+                                    BafShDpMax = 1E+35F;
                                 }
                                 if (!myCNextCalc.TeMAX)
                                 {
@@ -1006,10 +1006,10 @@ namespace sTcsIDLL
                                 }
                                 if (!myCNextCalc.ShellDpMin)
                                 {
-                                    DPRefMin_Prev = Convert.ToSingle(Math.Floor((DpMin + 1f) * flDataIn[54] / Vt - 1f));
-                                    if ((DPRefMin_Prev % 2f) == 0f) DPRefMin_Prev -= 1;
+                                    MinBafDp_TubeL = Convert.ToSingle(Math.Floor((BafShDpMin + 1f) * flDataIn[54] / Lt - 1f));
+                                    if ((MinBafDp_TubeL % 2f) == 0f) MinBafDp_TubeL -= 1;
                                     myCNextCalc.ShellDpMin = true;
-                                    DpMin = 0;
+                                    BafShDpMin = 0;
                                 }
                                 myCNextCalc.ConTubOut = true;
                                 myCNextCalc.Distr = true;
@@ -1037,7 +1037,7 @@ namespace sTcsIDLL
                             iRowPrev = 0;
                             iRowTeMin = 0;
                             iDistTeMin = -1;
-                            Vt_min = 0;
+                            BafTeMin = 0;
                             for (iRow = 0; iRow < flNRC.Length; iRow += 1)
                             {
                                 if (!boSinglMod && iRow > 0)
@@ -1065,24 +1065,24 @@ namespace sTcsIDLL
                                     NBaffle[0] = Convert.ToSingle(sModNBaf);
                                 }
                                 iDistDpRefMin = -1;
-                                DelBaf_min = 1E+35F;
+                                BafDpRefMin = 1E+35F;
                                 for (iBaf = 0; iBaf < NBaffle.Length; iBaf += 1)
                                 {
                                     flDataIn[87] = NBaffle[iBaf];
                                     if (!boSinglMod)
                                     {
-                                        if (iRow > iRowPrev && NBaffle[iBaf] >= VFRshell)
+                                        if (iRow > iRowPrev && NBaffle[iBaf] >= BafShVFRMax)
                                         {
                                             myCNextCalc.shVFRMax = false;
                                             break;
                                         }
                                         if (iBaf > 0)
                                         {
-                                            if ((iShell > iShellPrev && (NBaffle[iBaf] > MaxModSq45 || NBaffle[iBaf] > MaxModSq24 || NBaffle[iBaf] <= MinModSq35)) || (iTubeL > iTubeLPrev && (NBaffle[iBaf] > thVFRMAX_Prev || NBaffle[iBaf] > DpRefMAX_Prev || NBaffle[iBaf] <= DPRefMin_Prev)))
+                                            if ((iShell > iShellPrev && (NBaffle[iBaf] > MaxBafVFR_Shell || NBaffle[iBaf] > MaxBafDp_Shell || NBaffle[iBaf] <= MinBafDp_Shell)) || (iTubeL > iTubeLPrev && (NBaffle[iBaf] > MaxBafVFR_TubeL || NBaffle[iBaf] > MaxBafDp_TubeL || NBaffle[iBaf] <= MinBafDp_TubeL)))
                                                 break;
                                             if (iRow > iRowPrev)
                                             {
-                                                if (NBaffle[iBaf] > VFRshell || NBaffle[iBaf] <= DpMin)
+                                                if (NBaffle[iBaf] > BafShVFRMax || NBaffle[iBaf] <= BafShDpMin)
                                                     break;
                                                 myCNextCalc.ShellDpMin = true;
                                             }
@@ -1090,10 +1090,10 @@ namespace sTcsIDLL
                                                 break;
                                             if (!myCNextCalc.shVFRMax)
                                             {
-                                                VFRshell = NBaffle[iBaf - 1];
+                                                BafShVFRMax = NBaffle[iBaf - 1];
                                                 iRowPrev = iRow;
                                                 iTubeLPrev = iTubeL;
-                                                Vt = flDataIn[54];
+                                                Lt = flDataIn[54];
                                                 iShellPrev = iShell;
                                                 Ds = flDataIn[46];
                                                 break;
@@ -1105,10 +1105,10 @@ namespace sTcsIDLL
                                             }
                                             if (!myCNextCalc.ShellDpMax)
                                             {
-                                                DpMAXshell_Prev = NBaffle[iBaf - 1];
+                                                BafShDpMax = NBaffle[iBaf - 1];
                                                 iRowPrev = iRow;
                                                 iTubeLPrev = iTubeL;
-                                                Vt = flDataIn[54];
+                                                Lt = flDataIn[54];
                                                 iShellPrev = iShell;
                                                 Ds = flDataIn[46];
                                                 break;
@@ -1128,12 +1128,12 @@ namespace sTcsIDLL
                                     {
                                         if (!boSinglMod)
                                         {
-                                            if (NBaffle[iBaf] > DelBaf_min && iDist <= iDistDpRefMin)
+                                            if (NBaffle[iBaf] > BafDpRefMin && iDist <= iDistDpRefMin)
                                             {
                                                 iDist = iDistDpRefMin + 1;
                                                 if ((iDist - myDTDist.Rows.Count) == 0) break;
                                             }
-                                            if (iRow > iRowTeMin && NBaffle[iBaf] <= Vt_min && iDist <= iDistTeMin)
+                                            if (iRow > iRowTeMin && NBaffle[iBaf] <= BafTeMin && iDist <= iDistTeMin)
                                             {
                                                 iDist = iDistTeMin + 1;
                                                 if ((iDist - myDTDist.Rows.Count) == 0) break;
@@ -1153,25 +1153,25 @@ namespace sTcsIDLL
                                                 }
                                                 if (!myCNextCalc.ShellDpMin)
                                                 {
-                                                    DpMin = NBaffle[iBaf];
+                                                    BafShDpMin = NBaffle[iBaf];
                                                     iRowPrev = iRow;
                                                     break;
                                                 }
-                                                DpMin = 0;
+                                                BafShDpMin = 0;
                                                 iRowPrev = 0;
                                                 if (!myCNextCalc.tVMax || !myCNextCalc.tVMin || !myCNextCalc.NozzleShell || !myCNextCalc.TeMAX)
                                                     break;
                                                 if (!myCNextCalc.TeMIN)
                                                 {
                                                     iDistTeMin = iDist - 1;
-                                                    Vt_min = NBaffle[iBaf];
+                                                    BafTeMin = NBaffle[iBaf];
                                                     iRowTeMin = iRow;
                                                     myCNextCalc.TeMIN = true;
                                                 }
                                                 if (!myCNextCalc.DpRefMIN)
                                                 {
                                                     iDistDpRefMin = iDist - 1;
-                                                    DelBaf_min = NBaffle[iBaf];
+                                                    BafDpRefMin = NBaffle[iBaf];
                                                     myCNextCalc.DpRefMIN = true;
                                                 }
                                                 myCNextCalc.ConTubOut = true;
@@ -1191,23 +1191,23 @@ namespace sTcsIDLL
                                             }
                                         }
 
-                                        Sh_Conn_IN = System.Convert.ToString(myDTRbase["DEXT"]);
-                                        TubeL = System.Convert.ToString(myDTShDist["ID_TUBEL"]);
+                                        sShellDE = System.Convert.ToString(myDTRbase["DEXT"]);
+                                        TubeL = System.Convert.ToString(myDTRtube["ID_TUBEL"]);
                                         sNumRows = flDataIn[100].ToString("00");
                                         NumBaff = flDataIn[87].ToString("00");
 
                                         sDist = Convert.ToString(myDTR["DISTR_CODE"]);
                                         boDatesOK = false;
-                                        tSatusDelay = "";
+                                        sDelTime = "";
 
                                         CDeliveryTime.FlagDelTimeBaf(flDataIn[87], flNbaffleStd, ref boDatesOK);
                                         CDeliveryTime.FlagDelTimeDistr(myDTR, ref boDatesOK);
-                                        CDeliveryTime.FlagDeliveryTime(myDTModNotes, Sh_Conn_IN, sNC, TubeL, sNumRows, ref boDatesOK, strDecSep, strDecSepForbid, ref lngError, ref sError);
+                                        CDeliveryTime.FlagDeliveryTime(myDTModNotes, sShellDE, sNC, TubeL, sNumRows, ref boDatesOK, strDecSep, strDecSepForbid, ref lngError, ref sError);
 
                                         if (!boDatesOK)
-                                            tSatusDelay = "X";
+                                            sDelTime = "X";
                                         else
-                                            tSatusDelay = " ";
+                                            sDelTime = " ";
 
                                         if (boFastDelProd & boDatesOK)
                                         {
@@ -1239,8 +1239,8 @@ namespace sTcsIDLL
 
                                             GR[J].sNC = sNC;
                                             GR[J].sNC_ON = sNC_ON;
-                                            GR[J].sDelTime = tSatusDelay;
-                                            GR[J].sModel = ComposeName_E(sSeries, sNC, strDecSep, strDecSepForbid, "", Sh_Conn_IN, TubeL, sNumRows, NumBaff, sDist, GR[J].sCFG, flRefFlag);
+                                            GR[J].sDelTime = sDelTime;
+                                            GR[J].sModel = ComposeName_E(sSeries, sNC, strDecSep, strDecSepForbid, "", sShellDE, TubeL, sNumRows, NumBaff, sDist, GR[J].sCFG, sRefFlag);
                                             
                                             GR[J].Conn_sSh_IN = sShConn;
                                             GR[J].Conn_sSh_OUT = sShConn;
@@ -1250,9 +1250,9 @@ namespace sTcsIDLL
                                             GR[J].sDistr = sDist;
                                             GR[J].sTubeMaterial = sTubeMat;
 
-                                            boResultOK = CheckErrorAfterCalculation_E(GR[J].iErrLevel);
+                                            boFatalError = CheckErrorAfterCalculation_E(GR[J].iErrLevel);
 
-                                            if (boResultOK)
+                                            if (boFatalError)
                                             {
                                                 lngError = 500000L;
                                                 sError = cExceptions.FormatMessage("", "E0013", null, null, -999);
@@ -1274,18 +1274,18 @@ namespace sTcsIDLL
 
                                     }
 
-                                    if (boResultOK) break;
+                                    if (boFatalError) break;
                                 }
-                                if (boResultOK) break;
+                                if (boFatalError) break;
                             }
 
-                            if (boResultOK) break;
+                            if (boFatalError) break;
                         }
 
-                        if (boResultOK) break;
+                        if (boFatalError) break;
 
                     }
-                    if (boResultOK) break;
+                    if (boFatalError) break;
                 }
 
                 if (GR[0] != null)
@@ -1606,7 +1606,7 @@ namespace sTcsIDLL
         {
             int iErrLevel = -1, i = -1, j = -1;
             string sErr = "";
-            string[] GoodArray = new string[29];
+            string[] FatalWarnings = new string[29];
             string[] Warnings = new string[0];
 
             if (lngErr == 0)
@@ -1639,39 +1639,39 @@ namespace sTcsIDLL
             else
             {
                 iErrLevel = 1;
-                GoodArray[0] = "W5500";
-                GoodArray[1] = "W5501";
-                GoodArray[2] = "W5505";
-                GoodArray[3] = "W5506";
-                GoodArray[4] = "W5507";
-                GoodArray[5] = "W5508";
-                GoodArray[6] = "W5517";
-                GoodArray[7] = "W5518";
-                GoodArray[8] = "W5524";
-                GoodArray[9] = "W5525";
-                GoodArray[10] = "W5532";
-                GoodArray[11] = "W5542";
-                GoodArray[12] = "W5010";
-                GoodArray[13] = "W5560";
-                GoodArray[14] = "W5561";
-                GoodArray[15] = "W5562";
-                GoodArray[16] = "W5563";
-                GoodArray[17] = "W5564";
-                GoodArray[18] = "W5565";
-                GoodArray[19] = "W5566";
-                GoodArray[20] = "W5567";
-                GoodArray[21] = "W5015";
-                GoodArray[22] = "W5016";
-                GoodArray[23] = "W5021";
-                GoodArray[24] = "W5010";
-                GoodArray[25] = "W5008";
-                GoodArray[26] = "W5011";
-                GoodArray[27] = "W5570";
-                GoodArray[28] = "W5576";
+                FatalWarnings[0] = "W5500";
+                FatalWarnings[1] = "W5501";
+                FatalWarnings[2] = "W5505";
+                FatalWarnings[3] = "W5506";
+                FatalWarnings[4] = "W5507";
+                FatalWarnings[5] = "W5508";
+                FatalWarnings[6] = "W5517";
+                FatalWarnings[7] = "W5518";
+                FatalWarnings[8] = "W5524";
+                FatalWarnings[9] = "W5525";
+                FatalWarnings[10] = "W5532";
+                FatalWarnings[11] = "W5542";
+                FatalWarnings[12] = "W5010";
+                FatalWarnings[13] = "W5560";
+                FatalWarnings[14] = "W5561";
+                FatalWarnings[15] = "W5562";
+                FatalWarnings[16] = "W5563";
+                FatalWarnings[17] = "W5564";
+                FatalWarnings[18] = "W5565";
+                FatalWarnings[19] = "W5566";
+                FatalWarnings[20] = "W5567";
+                FatalWarnings[21] = "W5015";
+                FatalWarnings[22] = "W5016";
+                FatalWarnings[23] = "W5021";
+                FatalWarnings[24] = "W5010";
+                FatalWarnings[25] = "W5008";
+                FatalWarnings[26] = "W5011";
+                FatalWarnings[27] = "W5570";
+                FatalWarnings[28] = "W5576";
 
-                for (i = 0; i < GoodArray.Length; i+=1)
+                for (i = 0; i < FatalWarnings.Length; i+=1)
                 {
-                    if (sErrMsg.Contains(GoodArray[i]))
+                    if (sErrMsg.Contains(FatalWarnings[i]))
                     {
                         iErrLevel = 2;
                         return iErrLevel;
@@ -1697,13 +1697,13 @@ namespace sTcsIDLL
         
         private bool CheckErrorAfterCalculation_E(int iErrLevel)
         {
-            bool boErrOK = false;
+            bool boFatalError = false;
             if (iErrLevel == 2)
             {
-                boErrOK = true;
-                return boErrOK;
+                boFatalError = true;
+                return boFatalError;
             }
-            return boErrOK;
+            return boFatalError;
         }
 
         private void AssignFixedCheckValues_E(bool boEvap, float[] flVal, float[] flMyGlobChkValues)

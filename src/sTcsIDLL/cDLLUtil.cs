@@ -44,8 +44,8 @@ namespace sTcsIDLL
         {
             bool boOK = false;
             bool boRej = false;
-            cDLL_Outputs[] oroXXOK = new cDLL_Outputs[0];
-            cDLL_Outputs[] oroXXRej = new cDLL_Outputs[0];
+            cDLL_Outputs[] arXXOK = new cDLL_Outputs[0];
+            cDLL_Outputs[] arXXRej = new cDLL_Outputs[0];
             cDLL_Outputs XX_Temp;
             int i;
             int j;
@@ -66,20 +66,20 @@ namespace sTcsIDLL
                 {
                     iOK++;
                     boOK = true;
-                    Array.Resize(ref oroXXOK, iOK + 1);
-                    oroXXOK[iOK] = XX[i];
+                    Array.Resize(ref arXXOK, iOK + 1);
+                    arXXOK[iOK] = XX[i];
                 } else
                 {
                     iRej++;
                     boRej = true;
-                    Array.Resize(ref oroXXRej, iRej + 1);
-                    oroXXRej[iRej] = XX[i];
+                    Array.Resize(ref arXXRej, iRej + 1);
+                    arXXRej[iRej] = XX[i];
                 }
             }
             jMax = 0;
             if (boOK)
             {
-                jMax = oroXXOK.Length;
+                jMax = arXXOK.Length;
                 iMaxOK = jMax;
                 if (jMax > 1)
                 {
@@ -92,11 +92,11 @@ namespace sTcsIDLL
                             j = i;
                             while (j > 0)
                             {
-                                if (oroXXOK[j].flROUT[iQ] > oroXXOK[j - 1].flROUT[iQ])
+                                if (arXXOK[j].flROUT[iQ] > arXXOK[j - 1].flROUT[iQ])
                                 {
-                                    XX_Temp = oroXXOK[j];
-                                    oroXXOK[j] = oroXXOK[j - 1];
-                                    oroXXOK[j - 1] = XX_Temp;
+                                    XX_Temp = arXXOK[j];
+                                    arXXOK[j] = arXXOK[j - 1];
+                                    arXXOK[j - 1] = XX_Temp;
                                 }
                                 j -= 1;
                             }
@@ -108,11 +108,11 @@ namespace sTcsIDLL
                             j = i;
                             while (j > 0)
                             {
-                                if (oroXXOK[j].flROUT[iQ] < oroXXOK[j - 1].flROUT[iQ])
+                                if (arXXOK[j].flROUT[iQ] < arXXOK[j - 1].flROUT[iQ])
                                 {
-                                    XX_Temp = oroXXOK[j];
-                                    oroXXOK[j] = oroXXOK[j - 1];
-                                    oroXXOK[j - 1] = XX_Temp;
+                                    XX_Temp = arXXOK[j];
+                                    arXXOK[j] = arXXOK[j - 1];
+                                    arXXOK[j - 1] = XX_Temp;
                                 }
                                 j -= 1;
                             }
@@ -120,12 +120,12 @@ namespace sTcsIDLL
                     }
                 }
                 for (i = 0; i < jMax; i++)
-                    XX[i] = oroXXOK[i];
+                    XX[i] = arXXOK[i];
             }
             if (boRej)
             {
-                for (i = 0; i < oroXXRej.Length; i++)
-                    XX[jMax + i] = oroXXRej[i];
+                for (i = 0; i < arXXRej.Length; i++)
+                    XX[jMax + i] = arXXRej[i];
             }
         }
 
@@ -197,7 +197,7 @@ namespace sTcsIDLL
 
         public static void FilterResult(int iF, ref cDLL_Outputs[] XX, ref int iMaxOK, ref int iFiltered, float FMin, float FMax, int iTarget, float flTarget, ref long lngError, ref string sError)
         {
-            cDLL_Outputs[] oroXXOK = new cDLL_Outputs[0];
+            cDLL_Outputs[] arXXOK = new cDLL_Outputs[0];
             cDLL_Outputs[] XXTemp = new cDLL_Outputs[0];
             int i;
             int ifOK = -1;
@@ -220,26 +220,26 @@ namespace sTcsIDLL
                     for (i = 0; i <= iMaxOK - 1; i++)
                     {
                         xnOK += 1;
-                        Array.Resize(ref oroXXOK, xnOK + 1);
-                        oroXXOK[xnOK] = XX[i];
+                        Array.Resize(ref arXXOK, xnOK + 1);
+                        arXXOK[xnOK] = XX[i];
                     }
                 } else
                 {
                     for (i = 0; i <= jMax - 1; i++)
                     {
-                        Array.Resize(ref oroXXOK, i + 1);
-                        oroXXOK[i] = XX[i];
+                        Array.Resize(ref arXXOK, i + 1);
+                        arXXOK[i] = XX[i];
                     }
                 }
-                SDModel = GetSDTModel(oroXXOK, iTarget, flTarget);
+                SDModel = GetSDTModel(arXXOK, iTarget, flTarget);
                 if (Math.Round(FMin - cDllConsts.flUNDEF) == 0 || FMin < 0)
                 {
                     if (Math.Round(FMax - cDllConsts.flUNDEF) == 0 || FMax < 0)
                     {
-                        iFiltered = oroXXOK.Length;
+                        iFiltered = arXXOK.Length;
                         Array.Resize(ref XX, iFiltered);
                         for (i = 0; i <= iFiltered - 1; i++)
-                            XX[i] = oroXXOK[i];
+                            XX[i] = arXXOK[i];
                         return;
                     } else
                     {
@@ -249,11 +249,11 @@ namespace sTcsIDLL
                 ifOK = -1;
                 for (i = 0; i <= iMaxOK - 1; i++)
                 {
-                    if (Math.Round(oroXXOK[i].flROUT[iF] - FMin, 4) >= 0 && Math.Round(oroXXOK[i].flROUT[iF] - FMax, 4) <= 0)
+                    if (Math.Round(arXXOK[i].flROUT[iF] - FMin, 4) >= 0 && Math.Round(arXXOK[i].flROUT[iF] - FMax, 4) <= 0)
                     {
                         ifOK += 1;
                         Array.Resize(ref XXTemp, ifOK + 1);
-                        XXTemp[ifOK] = oroXXOK[i];
+                        XXTemp[ifOK] = arXXOK[i];
                     }
                 }
                 if (XXTemp.Length < 1)
@@ -269,7 +269,7 @@ namespace sTcsIDLL
                 if (SDModelOK < 0 && SDModel >= 0)
                 {
                     Array.Resize(ref XX, iFiltered + 1);
-                    XX[iFiltered] = oroXXOK[SDModel];
+                    XX[iFiltered] = arXXOK[SDModel];
                 }
                 iFiltered = XX.Length;
             } catch (Exception e)
@@ -363,7 +363,7 @@ namespace sTcsIDLL
             int iResults;
             int i;
             float dNearest = 1e+35f;
-            float dNuttyNeg = cDllConsts.flUNDEF;
+            float dHighest = cDllConsts.flUNDEF;
             float dTestValue = cDllConsts.flUNDEF;
             iResults = GR.Length;
             if (Math.Round(flTarget - cDllConsts.flUNDEF, 4) != 0)
@@ -398,9 +398,9 @@ namespace sTcsIDLL
                     dTestValue = GR[i].flROUT[iTarget] - flTarget;
                     if (dTestValue > 0)
                     {
-                        if (dTestValue > dNuttyNeg)
+                        if (dTestValue > dHighest)
                         {
-                            dNuttyNeg = dTestValue;
+                            dHighest = dTestValue;
                             iBestModel = i;
                         }
                     }
@@ -418,7 +418,7 @@ namespace sTcsIDLL
             int iNegative = -1;
             int iResults;
             int i;
-            cDLL_Outputs[] XCast = new cDLL_Outputs[0];
+            cDLL_Outputs[] arXFound = new cDLL_Outputs[0];
             float dTestValue = cDllConsts.flUNDEF;
             float dNearest = 1e+35f;
             int iXFound = -1;
@@ -429,11 +429,11 @@ namespace sTcsIDLL
                 {
                     boXFound = true;
                     iXFound += 1;
-                    Array.Resize(ref XCast, iXFound + 1);
-                    XCast[iXFound] = GR[i];
+                    Array.Resize(ref arXFound, iXFound + 1);
+                    arXFound[iXFound] = GR[i];
                     if (Math.Round(flTarget - cDllConsts.flUNDEF, 4) != 0)
                     {
-                        dTestValue = XCast[iXFound].flROUT[iTarget] - flTarget;
+                        dTestValue = arXFound[iXFound].flROUT[iTarget] - flTarget;
                         if (dTestValue >= 0 && dTestValue < dNearest)
                         {
                             dNearest = dTestValue;
