@@ -22,7 +22,7 @@ namespace sTcsIDLL {
             ref cMyGlobals MyGlobal, ref string sError, ref long lngError,
             ref int iRTH, int iCase = -1) {
             
-            if (MyGlobal.iApp == 1) {
+            if (MyGlobal.iApp == (int)cDeclare.enumApp.Evaporator) {
                 cEvap.EvapDXCalc(DataIn, ref DataOut, ref MyGlobal, 
                     ref sError, ref lngError, ref iRTH, iCase);
             }
